@@ -161,9 +161,9 @@ namespace Ext_Upgrade
 				}
 
 				App oldver = MainForm.Current.GetAppByName(app, publisher, null);
-				// An installed app still in New status counts as not installed, so every version
+				// An installed app still in Available status counts as not installed, so every version
 				// is shown rather than only the newer ones.
-				if (oldver == null || oldver.Status == AppStatus.New)
+				if (oldver == null || oldver.Status == Status.Available)
 					oldver = null;
 				lstChange.Items.Clear();
 				foreach (XmlNode ver in changelogs[app].SelectNodes("/changelog/versions/version"))
@@ -254,9 +254,9 @@ namespace Ext_Upgrade
 						string ver = plat.SelectSingleNode("version").InnerText;
 						string publisher = app.SelectSingleNode("publisher").InnerText;
 						App oldapp = MainForm.Current.GetAppByName(name, publisher, null);
-						// Same rule as the changelog: an app in New status is treated as absent,
+						// Same rule as the changelog: an app in Available status is treated as absent,
 						// so it is always listed.
-						if (oldapp == null || oldapp.Status == AppStatus.New)
+						if (oldapp == null || oldapp.Status == Status.Available)
 							oldapp = null;
 						if (oldapp == null || MainForm.Current.IsVersionGreater(ver, oldapp.Version))
 						{
@@ -314,7 +314,7 @@ namespace Ext_Upgrade
 				}
 
 				App oldver = MainForm.Current.GetAppByName(app, publisher, null);
-				if (oldver == null || oldver.Status == AppStatus.New)
+				if (oldver == null || oldver.Status == Status.Available)
 					oldver = null;
 				cbVersion.Items.Clear();
 				foreach (XmlNode ver in versions[app + "_" + plat].SelectNodes("/response/version"))
