@@ -135,7 +135,7 @@ namespace Ext_Upgrade.Tests
                 if (f.GetType().FullName != "System.Windows.Forms.CommonDialog+DialogForm")
                     return false;
                 List<Control> controls = All(f).ToList();
-                controls.OfType<ComboBox>().First().Text = path;
+                controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
                 controls.OfType<Button>().First(b => b.Text.Contains("Open") || b.Text.Contains("Save")).PerformClick();
                 return true;
             };

@@ -1,0 +1,1 @@
+stand-in package Globex_Label Printing_2.0.0.0
