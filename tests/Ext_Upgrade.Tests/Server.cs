@@ -38,7 +38,7 @@ namespace Ext_Upgrade.Tests
         /// Opens the main window and connects through File > Connect..., typing the profile that
         /// the README lists, on this server's ports.
         /// </summary>
-        public MainForm Connect(string password = "upgrade")
+        public MainForm Connect(string password = "upgrade", string rtc = "/stubs/rtc")
         {
             MainForm form = UI.Start();
             UI.Answer(() => UI.Click(form, "connectToolStripMenuItem"), UI.Window<ConnectForm>(f =>
@@ -50,7 +50,7 @@ namespace Ext_Upgrade.Tests
                 UI.Get<TextBox>(f, "tbPassword").Text = password;
                 UI.Get<TextBox>(f, "tbInstance").Text = "BC140";
                 UI.Get<TextBox>(f, "tbPort").Text = DevPort.ToString();
-                UI.Get<TextBox>(f, "tbRtcPath").Text = Root + "/stubs/rtc";
+                UI.Get<TextBox>(f, "tbRtcPath").Text = Root + rtc;
                 UI.Get<Button>(f, "btConnect").PerformClick();
             }));
             return form;

@@ -81,6 +81,29 @@ namespace Ext_Upgrade.Tests
         }
 
         /// <summary>
+        /// Selects the row of that app and clicks the context menu's item, answering Yes.
+        /// </summary>
+        public static void Act(MainForm form, string name, string version, string item)
+        {
+            Select(form, name, version);
+            Answer(() => Click(form, item), Yes);
+        }
+
+        /// <summary>
+        /// Asserts that the log holds these texts in this order.
+        /// </summary>
+        public static void InOrder(MainForm form, params string[] texts)
+        {
+            int at = 0;
+            foreach (string text in texts)
+            {
+                int found = Log(form).IndexOf(text, at);
+                Assert.True(found >= 0, "\"" + text + "\" after " + at + " in:\n" + Log(form));
+                at = found + text.Length;
+            }
+        }
+
+        /// <summary>
         /// Runs act while each window that opens is handed, in turn, to the next answer; an
         /// answer returns false for a window it is not meant for.
         /// </summary>
