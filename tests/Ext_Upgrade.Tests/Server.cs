@@ -20,12 +20,8 @@ namespace Ext_Upgrade.Tests
         public Server(string seed = null)
         {
             int management = FreePort();
-            ProcessStartInfo start = new ProcessStartInfo("python3", string.Format("\"{0}/stubs/bcserver/server.py\" \"{1}\" --sql-port {2} --dev-port {3} --management-port {4}{5}",
-                Root, State, SqlPort, DevPort, management, seed == null ? "" : " --seed \"" + seed + "\""));
-            start.UseShellExecute = false;
-            start.RedirectStandardOutput = true;
-            process = Process.Start(start);
-            process.StandardOutput.ReadLine();
+            process = Run("bcserver", string.Format("\"{0}\" --sql-port {1} --dev-port {2} --management-port {3}{4}",
+                State, SqlPort, DevPort, management, seed == null ? "" : " --seed \"" + seed + "\""));
             Environment.SetEnvironmentVariable("BC_MANAGEMENT_PORT", management.ToString());
         }
 
@@ -56,7 +52,20 @@ namespace Ext_Upgrade.Tests
             return form;
         }
 
-        static int FreePort()
+        /// <summary>
+        /// Starts a stand-in of stubs/ and waits until it is ready.
+        /// </summary>
+        public static Process Run(string standIn, string arguments)
+        {
+            ProcessStartInfo start = new ProcessStartInfo("python3", "\"" + Root + "/stubs/" + standIn + "/server.py\" " + arguments);
+            start.UseShellExecute = false;
+            start.RedirectStandardOutput = true;
+            Process process = Process.Start(start);
+            process.StandardOutput.ReadLine();
+            return process;
+        }
+
+        public static int FreePort()
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();

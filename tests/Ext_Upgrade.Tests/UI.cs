@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -11,7 +12,8 @@ namespace Ext_Upgrade.Tests
 {
     /// <summary>
     /// Drives the program's windows as a user does: menu items, column clicks, and dialogs
-    /// answered by a timer while the modal call runs. The run gets a HOME of its own.
+    /// answered by a timer while the modal call runs. The run gets a HOME of its own (Mono reads
+    /// HOME once, so XDG_CONFIG_HOME points its settings and trust store there).
     /// </summary>
     static class UI
     {
@@ -21,7 +23,18 @@ namespace Ext_Upgrade.Tests
         static UI()
         {
             Environment.SetEnvironmentVariable("HOME", Home);
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", null);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Home + "/.config");
+
+            // The update server stand-in is the program's proxy for the whole run; its CA is
+            // trusted in this HOME only.
+            int port = Server.FreePort();
+            Process updates = Server.Run("updateserver", "\"" + Home + "/updates\" --port " + port);
+            AppDomain.CurrentDomain.ProcessExit += (s, e) => updates.Kill();
+            ProcessStartInfo trust = new ProcessStartInfo("cert-sync", "--user \"" + Home + "/updates/ca.pem\"");
+            trust.UseShellExecute = false;
+            trust.RedirectStandardOutput = true;
+            Process.Start(trust).StandardOutput.ReadToEnd();
+            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
         }
 
         public static string ProfilesFile

@@ -1,0 +1,1 @@
+stand-in package Acme_Warehouse Tools_2.0.0.0

@@ -1,0 +1,1 @@
+stand-in package Globex_Cloud Sync_1.0.0.0
