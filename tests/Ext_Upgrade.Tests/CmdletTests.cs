@@ -1,5 +1,6 @@
 using System.Data.SqlClient;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 
@@ -23,27 +24,17 @@ namespace Ext_Upgrade.Tests
             return form;
         }
 
-        [Fact]
-        public void PublishFromFile()
+        [Theory]
+        [InlineData("publishToolStripMenuItem", "0")]
+        [InlineData("publishFormFilesymbolsOnlyToolStripMenuItem", "1")]
+        public void PublishFromFile(string item, string packageType)
         {
             using (Server server = new Server())
             {
                 MainForm form = server.Connect();
-                UI.Answer(() => UI.Click(form, "publishToolStripMenuItem"), UI.FileName(Package(server, "Acme_Sales Ext_1.1.0.0.app")));
+                UI.Answer(() => UI.Click(form, item), UI.FileName(Package(server, "Acme_Sales Ext_1.1.0.0.app")));
                 Assert.Contains("Sales Ext 1.1.0.0 Published", UI.Rows(form));
-                Assert.Equal("0", new SqlCommand("SELECT [Package Type] FROM [NAV App] WHERE [Version Minor] = 1", MainForm.SqlCon).ExecuteScalar());
-            }
-        }
-
-        [Fact]
-        public void PublishSymbolsOnly()
-        {
-            using (Server server = new Server())
-            {
-                MainForm form = server.Connect();
-                UI.Answer(() => UI.Click(form, "publishFormFilesymbolsOnlyToolStripMenuItem"), UI.FileName(Package(server, "Acme_Sales Ext_1.1.0.0.app")));
-                Assert.Contains("Sales Ext 1.1.0.0 Published", UI.Rows(form));
-                Assert.Equal("1", new SqlCommand("SELECT [Package Type] FROM [NAV App] WHERE [Version Minor] = 1", MainForm.SqlCon).ExecuteScalar());
+                Assert.Equal(packageType, new SqlCommand("SELECT [Package Type] FROM [NAV App] WHERE [Version Minor] = 1", MainForm.SqlCon).ExecuteScalar());
             }
         }
 
@@ -107,25 +98,16 @@ namespace Ext_Upgrade.Tests
             }
         }
 
-        [Fact]
-        public void Sync()
+        [Theory]
+        [InlineData("syncToolStripMenuItem", "Sync Label Printing?")]
+        [InlineData("syncforceToolStripMenuItem", "Sync Label Printing with force (possible data loss)?")]
+        public void Sync(string item, string question)
         {
             using (Server server = new Server())
             {
                 MainForm form = server.Connect();
-                UI.Act(form, "Label Printing", "2.0.0.0", "syncToolStripMenuItem");
-                Assert.Contains("Syncing Label Printing... done.", UI.Log(form));
-                Assert.Contains("Label Printing 2.0.0.0 Published", UI.Rows(form));
-            }
-        }
-
-        [Fact]
-        public void SyncForce()
-        {
-            using (Server server = new Server())
-            {
-                MainForm form = server.Connect();
-                UI.Act(form, "Label Printing", "2.0.0.0", "syncforceToolStripMenuItem");
+                UI.Act(form, "Label Printing", "2.0.0.0", item);
+                Assert.Equal(question, UI.Messages.Last());
                 Assert.Contains("Syncing Label Printing... done.", UI.Log(form));
                 Assert.Contains("Label Printing 2.0.0.0 Published", UI.Rows(form));
             }
