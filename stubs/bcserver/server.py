@@ -81,7 +81,7 @@ def execute(sql, params=None):
 
 
 def rpc_params(data, p):
-    """The parameters of an RPC request: NVARCHAR ones (plain or chunked) and integers."""
+    """The parameters of an RPC request: NVARCHAR ones, plain or chunked."""
     params = []
     while p < len(data):
         n = data[p]
@@ -109,10 +109,6 @@ def rpc_params(data, p):
                 value = None if ln == 0xFFFF else data[p:p + ln]
                 p += 0 if ln == 0xFFFF else ln
             params.append((name, None if value is None else value.decode('utf-16-le')))
-        elif kind == 0x26:
-            ln = data[p + 1]
-            params.append((name, int.from_bytes(data[p + 2:p + 2 + ln], 'little', signed=True) if ln else None))
-            p += 2 + ln
         else:
             raise ValueError('parameter type 0x%02x is not supported' % kind)
     return params
