@@ -29,7 +29,15 @@ namespace Ext_Upgrade.Tests
             // trusted in this HOME only.
             int port = Server.FreePort();
             Process updates = Server.Run("updateserver", "\"" + Home + "/updates\" --port " + port);
-            AppDomain.CurrentDomain.ProcessExit += (s, e) => updates.Kill();
+            // The runner loads the tests in a domain of its own and unloads it at the end
+            // (DomainUnload); run in the default domain, only ProcessExit is raised.
+            EventHandler stop = (s, e) =>
+            {
+                if (!updates.HasExited)
+                    updates.Kill();
+            };
+            AppDomain.CurrentDomain.DomainUnload += stop;
+            AppDomain.CurrentDomain.ProcessExit += stop;
             ProcessStartInfo trust = new ProcessStartInfo("cert-sync", "--user \"" + Home + "/updates/ca.pem\"");
             trust.UseShellExecute = false;
             trust.RedirectStandardOutput = true;
