@@ -72,41 +72,42 @@ namespace Ext_Upgrade
 				doc.SelectSingleNode("/request/instanceid").InnerText = MainForm.InstanceID;
 				doc.SelectSingleNode("/request/database").InnerText = MainForm.DatabaseName;
 				doc.Save(req.GetRequestStream());
-				HttpWebResponse resp = (HttpWebResponse)req.GetResponse();
-				// The server answers errors with an XML body containing an /error element instead
-				// of the package, so an XML content type means failure and its text becomes the
-				// message box.
-				if (resp.ContentType.ToLower().StartsWith("text/xml"))
+				using (HttpWebResponse resp = (HttpWebResponse)req.GetResponse())
 				{
-					doc = new XmlDocument();
-					doc.Load(resp.GetResponseStream());
-					throw new Exception(doc.SelectSingleNode("/error").InnerText);
+					// The server answers errors with an XML body containing an /error element
+					// instead of the package, so an XML content type means failure and its text
+					// becomes the message box.
+					if (resp.ContentType.ToLower().StartsWith("text/xml"))
+					{
+						doc = new XmlDocument();
+						doc.Load(resp.GetResponseStream());
+						throw new Exception(doc.SelectSingleNode("/error").InnerText);
+					}
+
+					// A fresh GUID folder per download keeps concurrent or repeated downloads of the
+					// same file name from colliding.
+					tmpDir = new DirectoryInfo(Path.GetTempPath() + "\\" + Guid.NewGuid().ToString("n"));
+					tmpDir.Create();
+					outFile = resp.Headers["Content-Disposition"];
+					// Skips the first 21 characters of the Content-Disposition value, which assumes
+					// a fixed prefix before the file name; a header without it yields a wrong name
+					// or throws. GetFileName strips any directory part so the file cannot land
+					// outside tmpDir.
+					outFile = Path.GetFileName(outFile.Substring(21));
+					// An empty name or "." / ".." would resolve to the temp folder itself or its
+					// parent rather than a file inside it.
+					if (outFile.Length == 0 || outFile == "." || outFile == "..")
+						throw new Exception("Invalid file name in download response");
+					outFile = tmpDir.FullName + "\\" + outFile;
+
+					// OpenOrCreate does not truncate, but the folder is new, so the file never
+					// exists beforehand.
+					using (FileStream fStream = new FileStream(outFile, FileMode.OpenOrCreate, FileAccess.Write))
+					using (Stream stream = resp.GetResponseStream())
+					{
+						stream.CopyTo(fStream);
+					}
 				}
-
-				// A fresh GUID folder per download keeps concurrent or repeated downloads of the
-				// same file name from colliding.
-				tmpDir = new DirectoryInfo(Path.GetTempPath() + "\\" + Guid.NewGuid().ToString("n"));
-				tmpDir.Create();
-				outFile = resp.Headers["Content-Disposition"];
-				// Skips the first 21 characters of the Content-Disposition value, which assumes a
-				// fixed prefix before the file name; a header without it yields a wrong name or
-				// throws. GetFileName strips any directory part so the file cannot land outside
-				// tmpDir.
-				outFile = Path.GetFileName(outFile.Substring(21));
-				// An empty name or "." / ".." would resolve to the temp folder itself or its
-				// parent rather than a file inside it.
-				if (outFile.Length == 0 || outFile == "." || outFile == "..")
-					throw new Exception("Invalid file name in download response");
-				outFile = tmpDir.FullName + "\\" + outFile;
-
-				// OpenOrCreate does not truncate, but the folder is new, so the file never exists
-				// beforehand.
-				FileStream fStream = new FileStream(outFile, FileMode.OpenOrCreate, FileAccess.Write);
-				Stream stream = resp.GetResponseStream();
-				stream.CopyTo(fStream);
-				fStream.Close();
-				stream.Close();
-				resp.Close();
 				// Publishing happens after both streams and the response are closed, so the file
 				// is complete and no longer locked when the main window reads it.
 				MainForm.Current.DoPublish(outFile, false);
@@ -152,12 +153,12 @@ namespace Ext_Upgrade
 					doc.LoadXml("<request><action>changelog</action><name /></request>");
 					doc.SelectSingleNode("/request/name").InnerText = app;
 					doc.Save(req.GetRequestStream());
-					HttpWebResponse resp = (HttpWebResponse)req.GetResponse();
-
-					XmlDocument changes = new XmlDocument();
-					changes.Load(resp.GetResponseStream());
-					resp.Close();
-					changelogs.Add(app, changes);
+					using (HttpWebResponse resp = (HttpWebResponse)req.GetResponse())
+					{
+						XmlDocument changes = new XmlDocument();
+						changes.Load(resp.GetResponseStream());
+						changelogs.Add(app, changes);
+					}
 				}
 
 				App oldver = MainForm.Current.GetAppByName(app, publisher, null);
@@ -211,11 +212,11 @@ namespace Ext_Upgrade
 				doc.LoadXml("<request><action>list</action><filter></filter></request>");
 				doc.SelectSingleNode("/request/filter").InnerText = MainForm.Current.PlatFilter;
 				doc.Save(req.GetRequestStream());
-				HttpWebResponse resp = (HttpWebResponse)req.GetResponse();
-
-				xmlApps = new XmlDocument();
-				xmlApps.Load(resp.GetResponseStream());
-				resp.Close();
+				using (HttpWebResponse resp = (HttpWebResponse)req.GetResponse())
+				{
+					xmlApps = new XmlDocument();
+					xmlApps.Load(resp.GetResponseStream());
+				}
 				// Extract available plat
 				SortedSet<string> plats = new SortedSet<string>();
 				foreach (XmlNode app in xmlApps.SelectNodes("/response/app"))
@@ -305,12 +306,12 @@ namespace Ext_Upgrade
 					doc.SelectSingleNode("/request/name").InnerText = app;
 					doc.SelectSingleNode("/request/platform").InnerText = plat;
 					doc.Save(req.GetRequestStream());
-					HttpWebResponse resp = (HttpWebResponse)req.GetResponse();
-
-					XmlDocument changes = new XmlDocument();
-					changes.Load(resp.GetResponseStream());
-					resp.Close();
-					versions.Add(app + "_" + plat, changes);
+					using (HttpWebResponse resp = (HttpWebResponse)req.GetResponse())
+					{
+						XmlDocument changes = new XmlDocument();
+						changes.Load(resp.GetResponseStream());
+						versions.Add(app + "_" + plat, changes);
+					}
 				}
 
 				App oldver = MainForm.Current.GetAppByName(app, publisher, null);

@@ -686,10 +686,12 @@ namespace Ext_Upgrade
                     string[] fs = fi.Name.Split(new[] { '_' });
                     if (fs.Length < 3)
                         continue;
+                    // The version is the last part and the publisher the first; the name is what
+                    // lies between, underscores included.
                     App app = new App();
-                    app.Version = fs[2].Substring(0, fs[2].Length - 4);
+                    app.Version = fs[fs.Length - 1].Substring(0, fs[fs.Length - 1].Length - 4);
                     app.Publisher = fs[0];
-                    app.Name = fs[1];
+                    app.Name = string.Join("_", fs, 1, fs.Length - 2);
                     app.Status = Status.Available;
                     app.Filename = fi.FullName;
                     AddAppToList(app);
@@ -763,7 +765,8 @@ namespace Ext_Upgrade
             SortedDictionary<string, App> sd = new SortedDictionary<string, App>();
             foreach (App a in Apps)
             {
-                string key = a.Name + Convert.ToString((Status)(9 - (int) a.Status)) + a.Version;
+                // The publisher keeps apart two publishers' apps of the same name and version.
+                string key = a.Name + Convert.ToString((Status)(9 - (int) a.Status)) + a.Version + "_" + a.Publisher;
                 try
                 {
                     sd.Add(key, a);
@@ -918,17 +921,19 @@ namespace Ext_Upgrade
         /// </summary>
         private bool ExecutePS(string txt)
         {
-            PowerShell posh = PowerShell.Create();
-            posh.Runspace = runspace;
-            posh.AddScript(txt);
-
-            posh.Invoke();
-            foreach (var err in posh.Streams.Error)
+            using (PowerShell posh = PowerShell.Create())
             {
-                AddLog(err.ToString());
-            }
+                posh.Runspace = runspace;
+                posh.AddScript(txt);
 
-            return !posh.HadErrors;
+                posh.Invoke();
+                foreach (var err in posh.Streams.Error)
+                {
+                    AddLog(err.ToString());
+                }
+
+                return !posh.HadErrors;
+            }
         }
 
         private void exitToolStripMenuItem_Click(object sender, EventArgs e)
@@ -986,25 +991,21 @@ namespace Ext_Upgrade
                 httpWebRequest.Method = "GET";
                 httpWebRequest.UseDefaultCredentials = true;
 
-                HttpWebResponse httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
-
-                Stream response = httpResponse.GetResponseStream();
-
-                // The target file is deleted first because OpenWrite does not truncate, and a
-                // shorter download would otherwise leave old bytes at the end.
-                if (fi.Exists)
+                using (HttpWebResponse httpResponse = (HttpWebResponse)httpWebRequest.GetResponse())
+                using (Stream response = httpResponse.GetResponseStream())
                 {
-                    fi.Delete();
+                    // The target file is deleted first because OpenWrite does not truncate, and a
+                    // shorter download would otherwise leave old bytes at the end.
+                    if (fi.Exists)
+                    {
+                        fi.Delete();
+                    }
+
+                    using (FileStream fs = fi.OpenWrite())
+                    {
+                        response.CopyTo(fs);
+                    }
                 }
-
-                FileStream fs = fi.OpenWrite();
-
-                response.CopyTo(fs);
-                response.Close();
-
-                fs.Close();               
-
-                httpResponse.Close();
 
                 AddLog("done.");
                 return true;
@@ -1597,16 +1598,19 @@ namespace Ext_Upgrade
                 cmd.StartInfo.RedirectStandardOutput = true;
                 cmd.StartInfo.UseShellExecute = false;
 
+                // Both streams are read while the tool runs: a tool that fills a pipe's buffer
+                // waits until it is read, and would never exit.
                 cmd.Start();
+                System.Threading.Tasks.Task<string> errRead = cmd.StandardError.ReadToEndAsync();
+                string txt = cmd.StandardOutput.ReadToEnd();
                 cmd.WaitForExit();
 
-                string err = cmd.StandardError.ReadToEnd();
+                string err = errRead.Result;
                 if (err.Length > 0)
                 {
                     AddLog(err);
                 }
 
-                string txt = cmd.StandardOutput.ReadToEnd();
                 if (txt.Length > 0)
                 {
                     AddLog(txt);
@@ -1671,9 +1675,10 @@ namespace Ext_Upgrade
 
             StreamWriter sw = new StreamWriter(tempPath + "dependencies.txt");
 
+            // Folder packages and apps known only as uninstalled have no package on the server.
             foreach (App app in Apps)
             {
-                if (app.Status != Status.Available)
+                if (app.Status != Status.Available && app.Status != Status.Unpublished)
                 {
                     string f = app.Publisher + "_" + app.Name + "_" + app.Version + ".app";
                     files.Add(f);
@@ -1723,7 +1728,10 @@ namespace Ext_Upgrade
             }
 
             Directory.Delete(tempPath, true);
-            AddLog("Symbols downloaded in " + zipFi.Name + ".");
+            if (succ)
+            {
+                AddLog("Symbols downloaded in " + zipFi.Name + ".");
+            }
         }
 
         private void viewUnpublishedAppToolStripMenuItem_Click(object sender, EventArgs e)

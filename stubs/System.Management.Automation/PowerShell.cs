@@ -52,7 +52,7 @@ namespace System.Management.Automation
         public PSVariableIntrinsics PSVariable { get; } = new PSVariableIntrinsics();
     }
 
-    public class PowerShell
+    public class PowerShell : IDisposable
     {
         private readonly StringBuilder script = new StringBuilder();
 
@@ -104,6 +104,13 @@ namespace System.Management.Automation
             {
                 Streams.Error.Add(new ErrorRecord("The server instance did not answer: " + ex.Message));
             }
+        }
+
+        /// <summary>
+        /// Each script opens and closes its own connection, so there is nothing left to release.
+        /// </summary>
+        public void Dispose()
+        {
         }
     }
 }

@@ -53,10 +53,15 @@ namespace Ext_Upgrade.Tests
                 string folder = Directory.CreateDirectory(Path.Combine(server.State, "devel", "sub")).FullName;
                 File.WriteAllText(Path.Combine(folder, "Acme_Sales Ext_1.1.0.0.app"), "");
                 File.WriteAllText(Path.Combine(folder, "Acme_Base Tools_0.9.0.0.app"), "");
+                File.WriteAllText(Path.Combine(folder, "Acme_Tax_VAT_1.0.0.0.app"), "");
+                File.WriteAllText(Path.Combine(folder, "Globex_Sales Ext_1.1.0.0.app"), "");
                 MainForm.DevelPath = Path.GetDirectoryName(folder);
                 UI.Click(form, "refreshToolStripMenuItem");
                 Assert.Contains("Sales Ext 1.1.0.0 Available", UI.Rows(form));
                 Assert.DoesNotContain("Base Tools 0.9.0.0 Available", UI.Rows(form));
+                // An underscore in the name, and the same name and version from two publishers.
+                Assert.Contains("Tax_VAT 1.0.0.0 Available", UI.Rows(form));
+                Assert.Equal(2, UI.Rows(form).Count(r => r == "Sales Ext 1.1.0.0 Available"));
             }
         }
 
@@ -114,6 +119,13 @@ namespace Ext_Upgrade.Tests
                     Assert.Equal(new[] { "Acme_Base Tools_1.0.0.0.app", "Acme_Sales Ext_1.0.0.0.app", "Acme_Sales Reports_1.0.0.0.app", "dependencies.txt",
                         "Globex_Label Printing_2.0.0.0.app", "Microsoft_Application_14.0.0.0.app", "Microsoft_System_14.0.0.0.app" },
                         archive.Entries.Select(e => e.FullName).OrderBy(n => n));
+
+                // An app known only as uninstalled has no package on the server.
+                File.Delete(zip);
+                UI.Click(form, "viewUnpublishedAppToolStripMenuItem");
+                UI.Answer(() => UI.Click(form, "downloadSymbolsToolStripMenuItem"), UI.FileName(zip));
+                using (ZipArchive archive = ZipFile.OpenRead(zip))
+                    Assert.Equal(7, archive.Entries.Count);
 
                 File.Delete(zip);
                 File.Delete(server.Store("Microsoft_System_14.0.0.0.app"));

@@ -1,4 +1,7 @@
+using System;
+using System.Diagnostics;
 using System.IO;
+using System.Threading;
 using Xunit;
 
 namespace Ext_Upgrade.Tests
@@ -19,6 +22,38 @@ namespace Ext_Upgrade.Tests
             Assert.True(File.Exists(Path.Combine(folder, "COD50001.al")));
             Assert.Contains("Converted TAB50000.txt to TAB50000.al", UI.Log(form));
             Assert.Contains("Converted COD50001.txt to COD50001.al", UI.Log(form));
+        }
+
+        [Fact]
+        public void TextToALLogsAllTheOutputOfALargeFolder()
+        {
+            MainForm form = UI.Start();
+            string folder = Directory.CreateDirectory(Path.Combine(UI.Home, "txt2al-large")).FullName;
+            // 1,800 objects: the tool prints more than the 64 KiB that a pipe holds.
+            for (int i = 50000; i < 51800; i++)
+                File.WriteAllText(Path.Combine(folder, "TAB" + i + ".txt"), "OBJECT Table " + i);
+            MainForm.Txt2AlPath = folder;
+            MainForm.RtcPath = Server.Root + "/stubs/rtc";
+            // A program that waits for the tool's end before reading waits for ever: the tool is
+            // stopped after a minute, so the test fails instead.
+            using (new Timer(_ => Stop("Txt2AL.exe"), null, 60000, Timeout.Infinite))
+                UI.Answer(() => UI.Click(form, "textToALToolStripMenuItem"), UI.Yes);
+            Assert.Contains("Converted TAB51799.txt to TAB51799.al", UI.Log(form));
+        }
+
+        static void Stop(string command)
+        {
+            foreach (string dir in Directory.GetDirectories("/proc"))
+            {
+                try
+                {
+                    if (File.ReadAllText(dir + "/cmdline").Contains(command))
+                        Process.GetProcessById(int.Parse(Path.GetFileName(dir))).Kill();
+                }
+                catch (Exception)
+                {
+                }
+            }
         }
 
         [Fact]
