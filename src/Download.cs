@@ -272,7 +272,7 @@ namespace Ext_Upgrade
 			}
 		}
 
-		private void button1_Click(object sender, EventArgs e)
+		private void btDownload_Click(object sender, EventArgs e)
 		{
 			if (cbPlatform.SelectedIndex == -1)
 				return;
@@ -434,7 +434,7 @@ namespace Ext_Upgrade
 			this.btDownload.TabIndex = 3;
 			this.btDownload.Text = "Download";
 			this.btDownload.UseVisualStyleBackColor = true;
-			this.btDownload.Click += new EventHandler(this.button1_Click);
+			this.btDownload.Click += new EventHandler(this.btDownload_Click);
 			// 
 			// btCancel
 			// 

@@ -233,7 +233,7 @@ namespace Ext_Upgrade
             this.textToALToolStripMenuItem.Name = "textToALToolStripMenuItem";
             this.textToALToolStripMenuItem.Size = new System.Drawing.Size(251, 22);
             this.textToALToolStripMenuItem.Text = "Text to AL";
-            this.textToALToolStripMenuItem.Click += new System.EventHandler(this.textToALToolStripMenuItem_Click_1);
+            this.textToALToolStripMenuItem.Click += new System.EventHandler(this.textToALToolStripMenuItem_Click);
             // 
             // metadataSpyToolStripMenuItem
             // 

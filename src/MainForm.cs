@@ -1574,7 +1574,7 @@ namespace Ext_Upgrade
             SaveXML();
         }
 
-        private void textToALToolStripMenuItem_Click_1(object sender, EventArgs e)
+        private void textToALToolStripMenuItem_Click(object sender, EventArgs e)
         {
             if (MessageBox.Show("Convert text to AL?", this.Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
                 return;
