@@ -477,11 +477,7 @@ namespace Ext_Upgrade
             if (Convert.ToInt32(arrayA[2]) > Convert.ToInt32(arrayB[2])) return true;
             if (Convert.ToInt32(arrayA[2]) < Convert.ToInt32(arrayB[2])) return false;
 
-            int rA = Convert.ToInt32(arrayA[3]);
-            int rB = Convert.ToInt32(arrayB[3]);
-            if (rA > rB) return true;
-
-            return false;
+            return Convert.ToInt32(arrayA[3]) > Convert.ToInt32(arrayB[3]);
         }
 
         /// <summary>
@@ -766,7 +762,7 @@ namespace Ext_Upgrade
             foreach (App a in Apps)
             {
                 // The publisher keeps apart two publishers' apps of the same name and version.
-                string key = a.Name + Convert.ToString((Status)(9 - (int) a.Status)) + a.Version + "_" + a.Publisher;
+                string key = a.Name + Convert.ToString(9 - (int)a.Status) + a.Version + "_" + a.Publisher;
                 try
                 {
                     sd.Add(key, a);
@@ -1357,8 +1353,7 @@ namespace Ext_Upgrade
 
         public string GetSqlName(string name)
         {
-            name = name.Replace("/", "_").Replace(".", "_");
-            return name;
+            return name.Replace("/", "_").Replace(".", "_");
         }
 
         /// <summary>

@@ -46,23 +46,23 @@ namespace Ext_Upgrade
         {
             // The profiles root must already exist; only settings and its three children are
             // created here.
-            XmlNode pNode = MainForm.XmlConf.SelectSingleNode("profiles/settings") as XmlNode;
+            XmlNode pNode = MainForm.XmlConf.SelectSingleNode("profiles/settings");
             if (pNode == null)
-                MainForm.XmlConf.SelectSingleNode("profiles").AppendChild(MainForm.XmlConf.CreateElement("settings") as XmlNode);
+                MainForm.XmlConf.SelectSingleNode("profiles").AppendChild(MainForm.XmlConf.CreateElement("settings"));
 
-            pNode = MainForm.XmlConf.SelectSingleNode("profiles/settings/develpath") as XmlNode;
+            pNode = MainForm.XmlConf.SelectSingleNode("profiles/settings/develpath");
             if (pNode == null)
-                pNode = MainForm.XmlConf.SelectSingleNode("profiles/settings").AppendChild(MainForm.XmlConf.CreateElement("develpath") as XmlNode);
+                pNode = MainForm.XmlConf.SelectSingleNode("profiles/settings").AppendChild(MainForm.XmlConf.CreateElement("develpath"));
             pNode.InnerText = this.tbPath.Text;
 
-            pNode = MainForm.XmlConf.SelectSingleNode("profiles/settings/txt2al") as XmlNode;
+            pNode = MainForm.XmlConf.SelectSingleNode("profiles/settings/txt2al");
             if (pNode == null)
-                pNode = MainForm.XmlConf.SelectSingleNode("profiles/settings").AppendChild(MainForm.XmlConf.CreateElement("txt2al") as XmlNode);
+                pNode = MainForm.XmlConf.SelectSingleNode("profiles/settings").AppendChild(MainForm.XmlConf.CreateElement("txt2al"));
             pNode.InnerText = this.tbTxt2AlPath.Text;
 
             pNode = MainForm.XmlConf.SelectSingleNode("profiles/settings/upgradeprefix") ;
             if (pNode == null)
-                pNode = MainForm.XmlConf.SelectSingleNode("profiles/settings").AppendChild(MainForm.XmlConf.CreateElement("upgradeprefix") as XmlNode);
+                pNode = MainForm.XmlConf.SelectSingleNode("profiles/settings").AppendChild(MainForm.XmlConf.CreateElement("upgradeprefix"));
             pNode.InnerText = this.tbUpgradePfx.Text;
 
             // The running values change only after the save returns; a failed save leaves them
