@@ -359,8 +359,9 @@ namespace Ext_Upgrade
         }
 
         /// <summary>
-        /// Same walk over DependFrom. Each app appears after everything it depends on, so the list
-        /// can be installed front to back. The root itself is never returned.
+        /// Walks DependFrom as GetRequests walks RequestedBy. Each app appears after everything it
+        /// depends on, so the list can be installed front to back. The root itself is never
+        /// returned.
         /// </summary>
         private List<App> GetDependencies(App root)
         {
